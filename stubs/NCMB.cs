@@ -19,11 +19,7 @@ namespace NCMB
         public NCMBException(string message) : base(message) { }
     }
 
-    public class NCMBObject : Dictionary<string, object>
-    {
-        public string ClassName;
-        public NCMBObject(string className) { ClassName = className; }
-    }
+    public class NCMBObject : Dictionary<string, object> { }
 
     public delegate void NCMBQueryCallback<T>(List<T> objects, NCMBException error);
 
@@ -51,7 +47,7 @@ namespace NCMB
             List<T> objects = new List<T>();
             foreach (JsonElement element in JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateArray())
             {
-                NCMBObject obj = new NCMBObject(className);
+                NCMBObject obj = new NCMBObject();
                 foreach (JsonProperty field in element.EnumerateObject())
                     obj[field.Name] = field.Value.ValueKind != JsonValueKind.Number ? field.Value.ToString()
                         : field.Value.TryGetInt64(out long number) ? number : (object)field.Value.GetDouble();
