@@ -93,6 +93,9 @@ public class GamblingMaster : MonoBehaviour
         {
             SoubiServer.soubiLoadedCheckNember = 0;
             Debug.Log("装備取得時にエラー");
+            //取得し直す
+            soubiSever = new SoubiServer();
+            soubiSever.FetchSoubi();
         }
     }
 

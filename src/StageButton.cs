@@ -80,8 +80,7 @@ public class StageButton : MonoBehaviour {
 		
 		//PlayerPrefsが保存するStagenumberを変える
 		PlayerPrefs.SetInt("NowStageNumber",stageNumber);
-		if(stageNumber > 1000) {
-            Soomla.Store.Example.ShopManager.AddCristal(-stageCost);
-        }
+		//コストはゲーム開始時に払う
+		dialogPanel.GetComponent<StageDialog>().stageCost = stageCost;
 	}
 }

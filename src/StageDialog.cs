@@ -5,6 +5,10 @@ public class StageDialog : MonoBehaviour {
 
 	public GameObject text;
 	
+	//挑戦するステージのコスト
+	[HideInInspector]
+	public int stageCost;
+	
 	// Use this for initialization
 	void Start () {
 	
@@ -28,6 +32,7 @@ public class StageDialog : MonoBehaviour {
 		if(stageNumber <= 1000){
 			Application.LoadLevel("Game" + stageNumber);
 		}else if(stageNumber > 1000){
+			Soomla.Store.Example.ShopManager.AddCristal(-stageCost);
 			Application.LoadLevel ("Gambling" + (stageNumber - 1000));
 		} 
 	}

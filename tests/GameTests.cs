@@ -203,9 +203,10 @@ public class GameTests
         ShopManager.AddCristal(15);
         Program.Run("Map");
         Assert.Equal("COST:10Crystal", Text("GamblingStage/CostText"));
-        Program.Run("GamblingStage.DialogPanelOpen");
-        Assert.Equal(5, Crystals());
+        Program.Run("GamblingStage.DialogPanelOpen", "StageDialog.SelfClose", "GamblingStage.DialogPanelOpen");
+        Assert.Equal(15, Crystals());
         Program.Run("StageDialog.GameStart");
+        Assert.Equal(5, Crystals());
         Assert.Equal("Gambling1", Application.loadedLevelName);
 
         Program.Run("Map", "GamblingStage.DialogPanelOpen");
@@ -317,9 +318,11 @@ public class GameTests
             NCMBSettings.DataPath = dataPath;
         }
         Assert.Contains("装備取得時にエラー", output.ToString());
-        Assert.Equal(0, SoubiServer.soubiLoadedCheckNember);
         Assert.False(Active("TutorialPanel"));
         Assert.Equal(0, Time.timeScale);
+        Program.Run("frames:2");
+        Assert.True(Active("TutorialPanel"));
+        Assert.Equal(1, SoubiServer.soubiLoadedCheckNember);
     }
 
     [Fact]
