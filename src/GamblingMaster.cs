@@ -39,7 +39,7 @@ public class GamblingMaster : MonoBehaviour
     public GameObject tutorialPanel;
 
     [HideInInspector]
-    public SoubiServer soubiSever;
+    public SoubiServer soubiServer;
 
     public List<SoubiStatus> selectBukiStatusList;
     public List<SoubiStatus> selectBouguStatusList;
@@ -49,10 +49,10 @@ public class GamblingMaster : MonoBehaviour
     {
         Time.timeScale = 0;
         SoundManager.Instance.PlayBGM(5);
-        if (SoubiServer.soubiLoadedCheckNember!=1)
+        if (SoubiServer.soubiLoadedCheckNumber!=1)
         {
-            soubiSever = new SoubiServer();
-            soubiSever.FetchSoubi();
+            soubiServer = new SoubiServer();
+            soubiServer.FetchSoubi();
         }
         SoubiServer.isLoaded = false;
     }
@@ -68,7 +68,7 @@ public class GamblingMaster : MonoBehaviour
             timeText.text = "LimitTime:00:00";
             TimeUp();
         }
-        if (SoubiServer.soubiLoadedCheckNember == 1 && !SoubiServer.isLoaded)
+        if (SoubiServer.soubiLoadedCheckNumber == 1 && !SoubiServer.isLoaded)
         {
             Debug.Log("取得完了！！！！！！");
             Time.timeScale = 1;
@@ -89,13 +89,13 @@ public class GamblingMaster : MonoBehaviour
                 }
             }
         }
-        else if(SoubiServer.soubiLoadedCheckNember == 2)
+        else if(SoubiServer.soubiLoadedCheckNumber == 2)
         {
-            SoubiServer.soubiLoadedCheckNember = 0;
+            SoubiServer.soubiLoadedCheckNumber = 0;
             Debug.Log("装備取得時にエラー");
             //取得し直す
-            soubiSever = new SoubiServer();
-            soubiSever.FetchSoubi();
+            soubiServer = new SoubiServer();
+            soubiServer.FetchSoubi();
         }
     }
 

@@ -12,14 +12,14 @@ namespace NCMB {
 		public static List<SoubiStatus> akuseStatusList = new List<SoubiStatus>();
 
 		//0:取得中 1:取得完了 2:エラー
-		public static int soubiLoadedCheckNember;
+		public static int soubiLoadedCheckNumber;
 		public static bool isLoaded;
 
 		//取得できた種類の数
 		private int loadedCount;
 
 		public void FetchSoubi(){
-			soubiLoadedCheckNember = 0;
+			soubiLoadedCheckNumber = 0;
 			loadedCount = 0;
 			FetchSoubi("Buki", bukiStatusList);
 			FetchSoubi("Bougu", bouguStatusList);
@@ -33,7 +33,7 @@ namespace NCMB {
 			query.FindAsync((List<NCMBObject> objList, NCMBException e) => {
 				if(e != null){
 					Debug.Log("装備の取得に失敗:" + e.Message);
-					soubiLoadedCheckNember = 2;
+					soubiLoadedCheckNumber = 2;
 					return;
 				}
 				statusList.Clear();
@@ -48,8 +48,8 @@ namespace NCMB {
 					statusList.Add(soubiStatus);
 				}
 				loadedCount++;
-				if(loadedCount == 3 && soubiLoadedCheckNember == 0){
-					soubiLoadedCheckNember = 1;
+				if(loadedCount == 3 && soubiLoadedCheckNumber == 0){
+					soubiLoadedCheckNumber = 1;
 				}
 			});
 		}

@@ -13,7 +13,7 @@ public class StatusMaster : SceneMaster {
 
 	void Awake () {
 		//装備がまだ読み込まれていなければ取得する
-		if(SoubiServer.soubiLoadedCheckNember != 1){
+		if(SoubiServer.soubiLoadedCheckNumber != 1){
 			new SoubiServer().FetchSoubi();
 		}
 	}

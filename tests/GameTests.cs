@@ -308,7 +308,7 @@ public class GameTests
         try
         {
             NCMBSettings.DataPath = Directory.CreateTempSubdirectory().FullName;
-            SoubiServer.soubiLoadedCheckNember = 0;
+            SoubiServer.soubiLoadedCheckNumber = 0;
             Console.SetOut(output);
             Program.Run("Gambling1", "frames:2");
         }
@@ -322,7 +322,7 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
         Program.Run("frames:2");
         Assert.True(Active("TutorialPanel"));
-        Assert.Equal(1, SoubiServer.soubiLoadedCheckNember);
+        Assert.Equal(1, SoubiServer.soubiLoadedCheckNumber);
     }
 
     [Fact]
