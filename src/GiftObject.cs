@@ -45,9 +45,9 @@ public class GiftObject : MonoBehaviour
 
         if (giftSoubiNumber == 0)
         {
-            var cheakNumber = PlayerPrefs.GetInt("BuyCheck_Buki" + soubiStatus.soubiNumber, 0);
+            var checkNumber = PlayerPrefs.GetInt("BuyCheck_Buki" + soubiStatus.soubiNumber, 0);
 
-            if (cheakNumber == 0)
+            if (checkNumber == 0)
             {
                 return;
             }
@@ -56,9 +56,9 @@ public class GiftObject : MonoBehaviour
         }
         else if (giftSoubiNumber == 1)
         {
-            var cheakNumber = PlayerPrefs.GetInt("BuyCheck_Bougu" + soubiStatus.soubiNumber, 0);
+            var checkNumber = PlayerPrefs.GetInt("BuyCheck_Bougu" + soubiStatus.soubiNumber, 0);
 
-            if (cheakNumber == 0)
+            if (checkNumber == 0)
             {
                 return;
             }
@@ -67,9 +67,9 @@ public class GiftObject : MonoBehaviour
         }
         else if (giftSoubiNumber == 2)
         {
-            var cheakNumber = PlayerPrefs.GetInt("BuyCheck_Akuse" + soubiStatus.soubiNumber, 0);
+            var checkNumber = PlayerPrefs.GetInt("BuyCheck_Akuse" + soubiStatus.soubiNumber, 0);
 
-            if (cheakNumber == 0)
+            if (checkNumber == 0)
             {
                 return;
             }

@@ -194,12 +194,12 @@ public class SoubiContentPanel : MonoBehaviour {
 		userCoin = PlayerPrefs.GetInt("User_COIN",1000);
         //クリスタルの所持量表示
         string itemId = Soomla.Store.StoreInfo.Currencies[0].ItemId;
-        int anpan = Soomla.Store.StoreInventory.GetItemBalance(itemId);
+        int cristalBalance = Soomla.Store.StoreInventory.GetItemBalance(itemId);
 
 
         /*1000未満かつ10の倍数でないPriceはクリスタルで支払う*/
         if (price < 1000 && price % 10 != 0) {
-            if (anpan < price)
+            if (cristalBalance < price)
             {
                 //お金が足りない場合は警告を出すだけ。
                 consumeDialog.transform.FindChild("Text").GetComponent<Text>().text = "Crystal is not enough...";

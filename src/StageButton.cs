@@ -58,8 +58,8 @@ public class StageButton : MonoBehaviour {
 		
 		//クリスタルの所持量が足りなければボタンを押せなくする
 		string itemId = Soomla.Store.StoreInfo.Currencies[0].ItemId;
-		int anpan = Soomla.Store.StoreInventory.GetItemBalance(itemId);
-        if (stageCost > anpan) {
+		int cristalBalance = Soomla.Store.StoreInventory.GetItemBalance(itemId);
+        if (stageCost > cristalBalance) {
             this.GetComponent<Button>().interactable = false;
         }
 	}
