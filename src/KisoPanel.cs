@@ -88,10 +88,10 @@ public class KisoPanel : MonoBehaviour {
 		PlayerPrefs.SetInt("Level_LUCK",luckLevel);
 		
 		//ステータスを保存
-		PlayerPrefs.SetInt("Ball_HP",hp + hpCount * 8);
-		PlayerPrefs.SetInt("Ball_ATK",atk + atkCount * 1);
-		PlayerPrefs.SetInt("Ball_DEF",def + defCount * 1);
-		PlayerPrefs.SetInt("Ball_LUCK",luck + luckCount * 1);
+		PlayerPrefs.SetInt("Ball_HP",hp + hpCount * RATE_HP);
+		PlayerPrefs.SetInt("Ball_ATK",atk + atkCount * RATE_ATK);
+		PlayerPrefs.SetInt("Ball_DEF",def + defCount * RATE_DEF);
+		PlayerPrefs.SetInt("Ball_LUCK",luck + luckCount * RATE_LUCK);
 		
 		KisoPanelInit();
 		statusMaster.GetComponent<StatusMaster>().TextInit();

@@ -96,7 +96,7 @@ public class SelectWindow : MonoBehaviour {
 				stageButton.GetComponent<RectTransform>().localScale = new Vector3(1,1,1);
 				
 				//Contentからの相対Pos
-				stageButton.GetComponent<RectTransform>().localPosition = new Vector3(0,(-buttonHeight / 2) - 10 - (i * (buttonHeight + 10)),0);
+				stageButton.GetComponent<RectTransform>().localPosition = new Vector3(0,(-buttonHeight / 2) - BUTTON_MARGIN - (i * (buttonHeight + BUTTON_MARGIN)),0);
 
 				//Stagenumberを指定
 				stageButton.GetComponent<StageButton>().stageNumber = ((this.areaNumber * BUTTON_MARGIN) - BUTTON_MARGIN + i) + 1;
