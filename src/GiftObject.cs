@@ -51,7 +51,7 @@ public class GiftObject : MonoBehaviour
             {
                 return;
             }
-            var crystal = Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
+            Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
             Destroy(gameObject);
         }
         else if (giftSoubiNumber == 1)
@@ -62,7 +62,7 @@ public class GiftObject : MonoBehaviour
             {
                 return;
             }
-            var crystal = Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
+            Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
             Destroy(gameObject);
         }
         else if (giftSoubiNumber == 2)
@@ -73,7 +73,7 @@ public class GiftObject : MonoBehaviour
             {
                 return;
             }
-            var crystal = Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
+            Instantiate(Resources.Load("GamblingCristal"), this.transform.position, Quaternion.identity);
             Destroy(gameObject);
         }
     }

@@ -61,8 +61,6 @@ public class SoubiContentPanel : MonoBehaviour {
 			soubiStatusList = NCMB.SoubiServer.akuseStatusList;
 		}
 
-		int bukiCount = soubiStatusList.Count;
-		
 		//武器のサイズを取得
 		soubiContentHeight = soubiPrefab.GetComponent<RectTransform>().sizeDelta.y;
 		
@@ -111,10 +109,7 @@ public class SoubiContentPanel : MonoBehaviour {
 				//武器リストに現在のオブジェクトを入れる
 				bukiList.Add(newSoubi);
 				//Bukiscriptに値を反映する
-				SoubiStatus bs = soubiStatusList[i];
-				
-				
-				newSoubi.GetComponent<SoubiScript>().SetStatus(bs);
+				newSoubi.GetComponent<SoubiScript>().SetStatus(soubiStatusList[i]);
 
 			}
 
