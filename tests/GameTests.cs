@@ -300,7 +300,7 @@ public class GameTests
     }
 
     [Fact]
-    public void ABackendErrorIsReported()
+    public void ABackendErrorIsReportedAndFetchedAgain()
     {
         string dataPath = NCMBSettings.DataPath;
         StringWriter output = new StringWriter();
